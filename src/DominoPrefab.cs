@@ -119,11 +119,13 @@ public class DominoPrefab : MScene
                         if (Game.obj3.Count == 0)
                         {
                             StartCoroutine(FinalText("3"));
+                            break;
                         }
                     }
                     else
                     {
                         StartCoroutine(FinalText("2"));
+                        break;
                     }
                     Game.instance.IncludeHint(Game.massLeft, Game.massRight, Game.leftCollider, Game.rightCollider);
                 }
@@ -419,6 +421,7 @@ public class DominoPrefab : MScene
                         {
                             print("победил бот 2");
                             StartCoroutine(FinalText("3"));
+                            break;
                         }
                         Game.instance.IncludeHint(Game.massLeft, Game.massRight, Game.leftCollider, Game.rightCollider);
 
@@ -427,6 +430,7 @@ public class DominoPrefab : MScene
                     {
                         print("победил бот 1");
                         StartCoroutine(FinalText("2"));
+                        break;
                     }
                 }
                 // Both bots passed with the player blocked: reveal every hand and show the blocked

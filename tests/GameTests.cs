@@ -194,4 +194,12 @@ public class GameTests
         FirstTile(player, bot1, bot2, "", 10);
         Assert.Equal(Localization.getText(key), Text("finish"));
     }
+
+    [Fact]
+    public void BotWinningWhileThePlayerIsBlockedEndsTheBotLoop()
+    {
+        FirstTile("6-6 0-0", "5-6 1-3", "3-6 2-2", "", 10);
+        Assert.Empty(Game.obj2);
+        Assert.Equal(Localization.getText("2"), Text("finish"));
+    }
 }
