@@ -254,7 +254,7 @@ namespace UnityEngine
     public static class Engine
     {
         public static List<GameObject> objects = new List<GameObject>();
-        public static float time;
+        static float time;
         static HashSet<Component> started = new HashSet<Component>();
         static List<KeyValuePair<IEnumerator, float>> waiting = new List<KeyValuePair<IEnumerator, float>>();
 
