@@ -192,7 +192,10 @@ namespace UnityEngine
             get
             {
                 foreach (GameObject gameObject in Engine.objects)
-                    if (gameObject.GetComponent<Camera>() != null) return gameObject.GetComponent<Camera>();
+                {
+                    Camera camera = gameObject.GetComponent<Camera>();
+                    if (camera != null) return camera;
+                }
                 return null;
             }
         }
