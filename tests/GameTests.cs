@@ -27,7 +27,7 @@ public class GameTests
         return null;
     }
 
-    // The hands that a test needs, colliders as dealt; a tile named nowhere leaves the game.
+    // The hands that a test needs, faces and colliders as dealt; a tile named nowhere leaves the game.
     static void Hands(string player, string bot1, string bot2, string boneyard)
     {
         List<DominoPrefab>[] lists = { Game.obj, Game.obj2, Game.obj3, Game.trash };
@@ -37,6 +37,7 @@ public class GameTests
             lists[k].Clear();
             foreach (string name in names[k].Split(' ', System.StringSplitOptions.RemoveEmptyEntries)) lists[k].Add(Tile(name));
             Game.instance.Collider(lists[k], k == 0);
+            foreach (DominoPrefab tile in lists[k]) tile.GetComponent<TextMesh>().text = k == 0 ? tile.i + "|" + tile.j : null;
         }
     }
 
