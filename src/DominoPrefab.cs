@@ -166,6 +166,7 @@ public class DominoPrefab : MScene
             Destroy(GameObject.Find("hand"));
             other.transform.GetComponent<SpriteRenderer>().enabled = false;
             exitDrag = false;
+            collidFake = true;
             gameObject.transform.position = other.transform.position;
             Game.bonesRight = j;
             Game.bonesLeft = i;

@@ -108,7 +108,12 @@ public class GameTests
     [Fact]
     public void FirstTileOnHelpFieldStartsBothBots()
     {
-        FirstTile("6-6 0-0 5-5", "5-6 1-1", "4-6 1-2", "0-3", 0);
+        NewGame();
+        Hands("6-6 0-0 5-5", "5-6 1-1", "4-6 1-2", "0-3");
+        // Another tile of the hand, touched on the way, rejects it before the drop.
+        Tile("6-6").gameObject.SendMessage("OnTriggerEnter2D", Tile("0-0").GetComponent<BoxCollider2D>());
+        Put("6-6", GameObject.Find("help_field"));
+        Assert.Equal(GameObject.Find("help_field").transform.position, Tile("6-6").transform.position);
         Assert.Equal(6, Game.bonesLeft);
         Assert.Equal(6, Game.bonesRight);
         Assert.Null(GameObject.Find("hand"));
@@ -196,11 +201,16 @@ public class GameTests
         Assert.Equal(Localization.getText(key), Text("finish"));
     }
 
-    [Fact]
-    public void BotWinningWhileThePlayerIsBlockedEndsTheBotLoop()
+    [Theory]
+    [InlineData("", "5-6 1-3", "3-6 2-2", "2")]
+    [InlineData("4-4", "5-6 1-3", "3-6 2-2", "2")]
+    [InlineData("", "5-6 1-3 2-2", "3-6 1-1", "3")]
+    public void BotWinningWhileThePlayerIsBlockedEndsTheBotLoop(string boneyard, string bot1, string bot2, string key)
     {
-        FirstTile("6-6 0-0", "5-6 1-3", "3-6 2-2", "", 10);
-        Assert.Empty(Game.obj2);
-        Assert.Equal(Localization.getText("2"), Text("finish"));
+        FirstTile("6-6 0-0", bot1, bot2, boneyard, 6);
+        if (boneyard != "") Tile(boneyard).gameObject.SendMessage("OnMouseDown");
+        Engine.Step(4);
+        Assert.Empty(key == "2" ? Game.obj2 : Game.obj3);
+        Assert.Equal(Localization.getText(key), Text("finish"));
     }
 }
