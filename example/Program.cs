@@ -22,7 +22,7 @@ class Program
         {
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             bool put = words.Length == 3 && words[0] == "put";
-            List<DominoPrefab> from = put ? Game.obj : words.Length == 2 && words[0] == "take" ? Game.trash : null;
+            List<DominoPrefab> from = put ? Game.player : words.Length == 2 && words[0] == "take" ? Game.trash : null;
             DominoPrefab tile = from == null ? null : from.Find(d => d.i + "-" + d.j == words[1] || d.j + "-" + d.i == words[1]);
             GameObject target = !put ? null : words[2] == "first" ? GameObject.Find("help_field")
                 : words[2] == "left" ? Game.massLeft[Game.leftCollider] : words[2] == "right" ? Game.massRight[Game.rightCollider] : null;
@@ -56,9 +56,9 @@ class Program
         Console.WriteLine("TextBlock: " + DominoPrefab.txt1.text);
         if (MFinish.shown) Console.WriteLine("Finish: " + GameObject.Find("finish").GetComponent<TextMesh>().text);
         if (GameObject.Find("hand") == null) Console.WriteLine("Ends: " + Game.bonesLeft + " and " + Game.bonesRight);
-        Console.WriteLine("You: " + Tiles(Game.obj));
-        Console.WriteLine("Bot 1: " + Tiles(Game.obj2));
-        Console.WriteLine("Bot 2: " + Tiles(Game.obj3));
+        Console.WriteLine("You: " + Tiles(Game.player));
+        Console.WriteLine("Bot 1: " + Tiles(Game.bot1));
+        Console.WriteLine("Bot 2: " + Tiles(Game.bot2));
         Console.WriteLine("Boneyard: " + Game.trash.Count + " tiles");
     }
 

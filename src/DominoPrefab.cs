@@ -52,9 +52,9 @@ public class DominoPrefab : MScene
         
         
         
-        // At start only tiles already in the player's hand (Game.obj) get NumberBones; a drawn
+        // At start only tiles already in the player's hand (Game.player) get NumberBones; a drawn
         // tile gets it in OnMouseDown.
-        if (Game.obj.Contains(gameObject.GetComponent<DominoPrefab>()))
+        if (Game.player.Contains(gameObject.GetComponent<DominoPrefab>()))
         {
             GetComponent<Numberbon>().NumberBones(i, j);
         }
@@ -79,7 +79,7 @@ public class DominoPrefab : MScene
         if (Game.trash.Contains(GetComponent<DominoPrefab>()))
         {
             print("Fuck Yeah!");
-            Game.obj.Add(GetComponent<DominoPrefab>());
+            Game.player.Add(GetComponent<DominoPrefab>());
             Game.trash.Remove(GetComponent<DominoPrefab>());
 
             GetComponent<Numberbon>().NumberBones(i, j);
@@ -108,15 +108,15 @@ public class DominoPrefab : MScene
 
                 print("игрок без ходов");
                 print(finish1 + string.Empty + finish2);
-                while (Game.instance.CheckPlayerBones(Game.bonesLeft, Game.bonesRight, Game.obj) == false && (finish1 == true ||
+                while (Game.instance.CheckPlayerBones(Game.bonesLeft, Game.bonesRight, Game.player) == false && (finish1 == true ||
                     finish2 == true || (finish1 == true && finish2 == true)))
                 {
                     print("пока компам есть чем ходить");
-                    finish1 = Game.instance.FindMove(Game.bonesLeft, Game.bonesRight, Game.obj2);
-                    if (Game.obj2.Count > 0)
+                    finish1 = Game.instance.FindMove(Game.bonesLeft, Game.bonesRight, Game.bot1);
+                    if (Game.bot1.Count > 0)
                     {
-                        finish2 = Game.instance.FindMove(Game.bonesLeft, Game.bonesRight, Game.obj3);
-                        if (Game.obj3.Count == 0)
+                        finish2 = Game.instance.FindMove(Game.bonesLeft, Game.bonesRight, Game.bot2);
+                        if (Game.bot2.Count == 0)
                         {
                             StartCoroutine(FinalText("3"));
                             break;
@@ -135,9 +135,9 @@ public class DominoPrefab : MScene
                 {
                     print("это рыба");
                     txt.text = null;
-                    Game.instance.OpenDomino(Game.obj);
-                    Game.instance.OpenDomino(Game.obj2);
-                    Game.instance.OpenDomino(Game.obj3);
+                    Game.instance.OpenDomino(Game.player);
+                    Game.instance.OpenDomino(Game.bot1);
+                    Game.instance.OpenDomino(Game.bot2);
 
                     StartCoroutine(FinalText("RAVWIN"));
                 }
@@ -170,7 +170,7 @@ public class DominoPrefab : MScene
             gameObject.transform.position = other.transform.position;
             Game.bonesRight = j;
             Game.bonesLeft = i;
-            Game.obj.Remove(GetComponent<DominoPrefab>());
+            Game.player.Remove(GetComponent<DominoPrefab>());
             print(collid + string.Empty + collidFake);
         }
         else
@@ -229,7 +229,7 @@ public class DominoPrefab : MScene
                 getSound("fail_sound").play();
                 return;
             }
-            Game.obj.Remove(GetComponent<DominoPrefab>());
+            Game.player.Remove(GetComponent<DominoPrefab>());
             transform.position = other.transform.position;
             // Incremented only after orientation, which must use the count before this tile.
             Game.rightCollider++;
@@ -283,7 +283,7 @@ public class DominoPrefab : MScene
             }
 
             
-            Game.obj.Remove(GetComponent<DominoPrefab>());
+            Game.player.Remove(GetComponent<DominoPrefab>());
             transform.position = other.transform.position;
             Game.leftCollider++;
         }
@@ -299,7 +299,7 @@ public class DominoPrefab : MScene
         // Both colliders go off so the placed tile and the used slot cannot trigger again.
         GetComponent<BoxCollider2D>().enabled = false;
         other.GetComponent<BoxCollider2D>().enabled = false;
-        Game.obj.Remove(GetComponent<DominoPrefab>());
+        Game.player.Remove(GetComponent<DominoPrefab>());
         txt.text = null;
         // Indexed with the already incremented counters, so massRight and massLeft must hold one
         // more entry than tiles placed on that side.
@@ -307,7 +307,7 @@ public class DominoPrefab : MScene
         Game.massLeft[Game.leftCollider].GetComponent<SpriteRenderer>().sortingLayerName = "default";
 
         // The hand stays inactive until PlayBot2 re-enables it.
-        Game.instance.Collider(Game.obj, false);
+        Game.instance.Collider(Game.player, false);
 
 
 
@@ -341,13 +341,13 @@ public class DominoPrefab : MScene
     IEnumerator PlayBot1()
     {
         yield return new WaitForSeconds(2);
-        if (Game.obj.Count > 0)
+        if (Game.player.Count > 0)
         {
-            checkMove = Game.instance.FindMove(Game.bonesLeft, Game.bonesRight, Game.obj2);
-            if (Game.obj2.Count > 0)
+            checkMove = Game.instance.FindMove(Game.bonesLeft, Game.bonesRight, Game.bot1);
+            if (Game.bot1.Count > 0)
             {
                 print(checkMove);
-                Game.instance.SelectFromTrash(Game.trash, Game.obj2, checkMove, leftTrashPosition);
+                Game.instance.SelectFromTrash(Game.trash, Game.bot1, checkMove, leftTrashPosition);
                 StartCoroutine(PlayBot2());
             }
             else
@@ -370,11 +370,11 @@ public class DominoPrefab : MScene
     {
         print("second player");
         yield return new WaitForSeconds(2);
-        checkMove = Game.instance.FindMove(Game.bonesLeft, Game.bonesRight, Game.obj3);
-        if (Game.obj3.Count > 0)
+        checkMove = Game.instance.FindMove(Game.bonesLeft, Game.bonesRight, Game.bot2);
+        if (Game.bot2.Count > 0)
         {
             print(checkMove);
-            Game.instance.SelectFromTrash(Game.trash, Game.obj3, checkMove, rightTrashposition);
+            Game.instance.SelectFromTrash(Game.trash, Game.bot2, checkMove, rightTrashposition);
 
 
 
@@ -388,7 +388,7 @@ public class DominoPrefab : MScene
             StartCoroutine(FinalText("3"));
         }
         txt.text = Localization.getText("5");
-        Game.instance.Collider(Game.obj, true);
+        Game.instance.Collider(Game.player, true);
     }
     /// <summary>
     /// Hints are refreshed 1.1 seconds after bot 2. A blocked player must draw while the boneyard
@@ -398,7 +398,7 @@ public class DominoPrefab : MScene
     {
         yield return new WaitForSeconds(1.1f);
         Game.instance.IncludeHint(Game.massLeft, Game.massRight, Game.leftCollider, Game.rightCollider);
-        if (Game.instance.CheckPlayerBones(Game.bonesLeft, Game.bonesRight, Game.obj) == false)
+        if (Game.instance.CheckPlayerBones(Game.bonesLeft, Game.bonesRight, Game.player) == false)
         {
             print("игроку нечем ходить");
             if(Game.trash.Count > 0)
@@ -410,15 +410,15 @@ public class DominoPrefab : MScene
             {
 
                 txt.text = null;
-                while (Game.instance.CheckPlayerBones(Game.bonesLeft, Game.bonesRight, Game.obj) == false && (finish3 == true ||
+                while (Game.instance.CheckPlayerBones(Game.bonesLeft, Game.bonesRight, Game.player) == false && (finish3 == true ||
                     finish4 == true || (finish3 == true && finish4 == true)))
                 {
                     print("передача хода ботам и трэш пустой");
-                    finish3 = Game.instance.FindMove(Game.bonesLeft, Game.bonesRight, Game.obj2);
-                    if (Game.obj2.Count > 0)
+                    finish3 = Game.instance.FindMove(Game.bonesLeft, Game.bonesRight, Game.bot1);
+                    if (Game.bot1.Count > 0)
                     {
-                        finish4 = Game.instance.FindMove(Game.bonesLeft, Game.bonesRight, Game.obj3);
-                        if (Game.obj3.Count == 0)
+                        finish4 = Game.instance.FindMove(Game.bonesLeft, Game.bonesRight, Game.bot2);
+                        if (Game.bot2.Count == 0)
                         {
                             print("победил бот 2");
                             StartCoroutine(FinalText("3"));
@@ -440,9 +440,9 @@ public class DominoPrefab : MScene
                 {
                     print("это рыба2");
                     txt.text = null;
-                    Game.instance.OpenDomino(Game.obj);
-                    Game.instance.OpenDomino(Game.obj2);
-                    Game.instance.OpenDomino(Game.obj3);
+                    Game.instance.OpenDomino(Game.player);
+                    Game.instance.OpenDomino(Game.bot1);
+                    Game.instance.OpenDomino(Game.bot2);
                     StartCoroutine(FinalText("RAVWIN"));
 
                 }

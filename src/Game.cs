@@ -2,14 +2,14 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The table and the two bots: obj is the player's hand, obj2 and obj3 the bots', trash the
-/// boneyard. bonesLeft and bonesRight are the pips at the chain's ends, leftCollider and
-/// rightCollider the tiles placed on each side, massLeft and massRight each side's slots.
+/// The table: player, bot1 and bot2 are the hands, trash the boneyard. bonesLeft and bonesRight
+/// are the pips at the chain's ends, leftCollider and rightCollider the tiles placed on each
+/// side, massLeft and massRight each side's slots.
 /// </summary>
 public class Game : MonoBehaviour
 {
     public static Game instance;
-    public static List<DominoPrefab> obj, obj2, obj3, trash;
+    public static List<DominoPrefab> player, bot1, bot2, trash;
     public static int bonesLeft, bonesRight, leftCollider, rightCollider;
     public static GameObject[] massLeft, massRight;
     /// <summary>The view's bottom-left and bottom-right corners.</summary>
@@ -19,9 +19,9 @@ public class Game : MonoBehaviour
     private void Start()
     {
         instance = this;
-        obj = new List<DominoPrefab>();
-        obj2 = new List<DominoPrefab>();
-        obj3 = new List<DominoPrefab>();
+        player = new List<DominoPrefab>();
+        bot1 = new List<DominoPrefab>();
+        bot2 = new List<DominoPrefab>();
         trash = new List<DominoPrefab>();
         bonesLeft = bonesRight = leftCollider = rightCollider = 0;
         MFinish.shown = false;
@@ -76,16 +76,16 @@ public class Game : MonoBehaviour
         // top. DominoPrefab turns the player's face up.
         for (int k = 0; k < 7; k++)
         {
-            obj.Add(bones[k]);
-            obj2.Add(bones[k + 7]);
-            obj3.Add(bones[k + 14]);
+            player.Add(bones[k]);
+            bot1.Add(bones[k + 7]);
+            bot2.Add(bones[k + 14]);
             trash.Add(bones[k + 21]);
             bones[k].transform.position = new Vector3(k - 3, leftAngle.y + 1);
             bones[k + 7].transform.position = new Vector3(leftAngle.x + 1.5f, leftAngle.y + 1 + k);
             bones[k + 14].transform.position = new Vector3(rightAngle.x - 1.7f, rightAngle.y + 1 + k);
             bones[k + 21].transform.position = new Vector3(k - 3, leftAngle.y + 9);
         }
-        Collider(obj, true);
+        Collider(player, true);
     }
 
     GameObject Slot(string tag, Vector3 position)

@@ -30,7 +30,7 @@ public class GameTests
     // The hands that a test needs, faces and colliders as dealt; a tile named nowhere leaves the game.
     static void Hands(string player, string bot1, string bot2, string boneyard)
     {
-        List<DominoPrefab>[] lists = { Game.obj, Game.obj2, Game.obj3, Game.trash };
+        List<DominoPrefab>[] lists = { Game.player, Game.bot1, Game.bot2, Game.trash };
         string[] names = { player, bot1, bot2, boneyard };
         for (int k = 0; k < 4; k++)
         {
@@ -70,14 +70,14 @@ public class GameTests
     {
         NewGame();
         HashSet<string> tiles = new HashSet<string>();
-        foreach (List<DominoPrefab> hand in new[] { Game.obj, Game.obj2, Game.obj3, Game.trash })
+        foreach (List<DominoPrefab> hand in new[] { Game.player, Game.bot1, Game.bot2, Game.trash })
         {
             Assert.Equal(7, hand.Count);
             foreach (DominoPrefab tile in hand)
             {
                 tiles.Add(tile.i + "-" + tile.j);
-                Assert.Equal(hand == Game.obj ? tile.i + "|" + tile.j : null, tile.GetComponent<TextMesh>().text);
-                Assert.Equal(hand == Game.obj, tile.GetComponent<BoxCollider2D>().enabled);
+                Assert.Equal(hand == Game.player ? tile.i + "|" + tile.j : null, tile.GetComponent<TextMesh>().text);
+                Assert.Equal(hand == Game.player, tile.GetComponent<BoxCollider2D>().enabled);
             }
         }
         Assert.Equal(28, tiles.Count);
@@ -88,7 +88,7 @@ public class GameTests
     public void DraggedTileFollowsTheMouseInsideTheView()
     {
         NewGame();
-        Transform tile = Game.obj[0].transform;
+        Transform tile = Game.player[0].transform;
         tile.gameObject.SendMessage("OnMouseDown");
         Input.mousePosition = new Vector3(800, 450);
         tile.gameObject.SendMessage("OnMouseDrag");
@@ -121,13 +121,13 @@ public class GameTests
 
         Engine.Step(2);
         Assert.Equal(5, Game.bonesLeft);
-        Assert.Equal(new[] { Tile("1-1") }, Game.obj2);
+        Assert.Equal(new[] { Tile("1-1") }, Game.bot1);
         Assert.Equal(Game.massLeft[0].transform.position, Tile("5-6").transform.position);
         Assert.Equal("5|6", Tile("5-6").GetComponent<TextMesh>().text);
 
         Engine.Step(2);
         Assert.Equal(4, Game.bonesRight);
-        Assert.Equal(new[] { Tile("1-2") }, Game.obj3);
+        Assert.Equal(new[] { Tile("1-2") }, Game.bot2);
         Assert.True(Tile("0-0").GetComponent<BoxCollider2D>().enabled);
 
         Engine.Step(2);
@@ -144,12 +144,12 @@ public class GameTests
         Put("2-2", Game.massRight[0]);
         Assert.True(GameObject.Find("fail_sound").GetComponent<AudioSource>().isPlaying);
         Assert.Equal(start, Tile("2-2").transform.position);
-        Assert.Contains(Tile("2-2"), Game.obj);
+        Assert.Contains(Tile("2-2"), Game.player);
 
         Put("3-6", Game.massRight[0]);
         Assert.Equal(3, Game.bonesRight);
         Assert.Equal(1, Game.rightCollider);
-        Assert.Equal(new[] { Tile("2-2") }, Game.obj);
+        Assert.Equal(new[] { Tile("2-2") }, Game.player);
     }
 
     [Fact]
@@ -165,7 +165,7 @@ public class GameTests
 
         Tile("0-5").gameObject.SendMessage("OnMouseDown");
         Assert.Null(Text("TextBlock"));
-        Assert.Equal(new[] { Tile("0-0"), Tile("0-3"), Tile("0-5") }, Game.obj);
+        Assert.Equal(new[] { Tile("0-0"), Tile("0-3"), Tile("0-5") }, Game.player);
         Assert.False(Tile("0-6").GetComponent<BoxCollider2D>().enabled);
     }
 
@@ -174,7 +174,7 @@ public class GameTests
     {
         FirstTile("6-6 5-5", "1-1 2-2", "1-2", "0-0 1-6 3-3", 2);
         Assert.Equal(1, Game.bonesLeft);
-        Assert.Equal(new[] { Tile("1-1"), Tile("2-2"), Tile("0-0") }, Game.obj2);
+        Assert.Equal(new[] { Tile("1-1"), Tile("2-2"), Tile("0-0") }, Game.bot1);
         Assert.Null(Tile("0-0").GetComponent<TextMesh>().text);
         Assert.Equal(DominoPrefab.leftTrashPosition, Tile("0-0").transform.position);
         Assert.Equal(new[] { Tile("3-3") }, Game.trash);
@@ -210,7 +210,7 @@ public class GameTests
         FirstTile("6-6 0-0", bot1, bot2, boneyard, 6);
         if (boneyard != "") Tile(boneyard).gameObject.SendMessage("OnMouseDown");
         Engine.Step(4);
-        Assert.Empty(key == "2" ? Game.obj2 : Game.obj3);
+        Assert.Empty(key == "2" ? Game.bot1 : Game.bot2);
         Assert.Equal(Localization.getText(key), Text("finish"));
     }
 }
